@@ -4,6 +4,8 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
 using System.Collections.Generic;
+using System.Net;
+using System.IO;
 
 namespace ZalreNex
 {
@@ -49,6 +51,50 @@ namespace ZalreNex
                 inputList.RemoveAt(randomIndex); //remove to avoid duplicates
             }
             return randomList; //return the new random list
+        }
+
+        /// <summary>
+        /// 서버 요청 : 응답의 줄 목록(첫줄 TRUE|FALSE). 통신 실패시 ThreadPaidProxyLimitDate처럼 알리고 null.
+        /// </summary>
+        public static List<string> getServerAnswer(string url, string name)
+        {
+            HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(url);
+            try
+            {
+                using (HttpWebResponse httpResponse = webRequest.GetResponse() as HttpWebResponse)
+                {
+                    if (webRequest.HaveResponse == true && httpResponse != null)
+                    {
+                        List<string> lines = new List<string>();
+                        using (StreamReader reader = new StreamReader(httpResponse.GetResponseStream()))
+                        {
+                            string sLine;
+                            while ((sLine = reader.ReadLine()) != null)
+                                lines.Add(sLine);
+                        }
+                        return lines;
+                    }
+                    MessageBox.Show("서버와 통신이 원활하지 않습니다.(" + name + ")");
+                }
+            }
+            catch (WebException ex)
+            {
+                if (ex.Response != null)
+                {
+                    using (HttpWebResponse errorResponse = (HttpWebResponse)ex.Response)
+                    {
+                        using (StreamReader reader = new StreamReader(errorResponse.GetResponseStream()))
+                        {
+                            Console.WriteLine(reader.ReadToEnd() + "(" + name + ")");
+                        }
+                    }
+                }
+                else
+                {
+                    MessageBox.Show("서버접근 실패... 인터넷이 되는지 확인바랍니다.(" + name + ")");
+                }
+            }
+            return null;
         }
 
         public static bool isDuplicateExecuteCheck()
