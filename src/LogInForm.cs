@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
+using System.Threading;
 using Microsoft.Win32;
 
 namespace ZalreNex
@@ -113,7 +114,11 @@ namespace ZalreNex
         private void login_btn_Click(object sender, EventArgs e)
         {
             String url = config.admin_url + "proxy/api_login.php?id=" + Uri.EscapeDataString(id_textBox.Text) + "&pw=" + functions.getMd5Hash(pw_textBox.Text) + "&rnd=" + functions.getRnd();
-            List<string> lines = functions.getServerAnswer(url, "로그인");
+            // 요청은 별도 스레드에서 : UI 스레드에서 바로 하면 Mono에서 응답을 기다리다 멈추는 경우가 있음.
+            List<string> lines = null;
+            Thread th = new Thread(() => lines = functions.getServerAnswer(url, "로그인"));
+            th.Start();
+            th.Join();
             if (lines == null)
                 return;
             if (lines[0].Equals("TRUE") == false)

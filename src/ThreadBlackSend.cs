@@ -34,8 +34,12 @@ namespace ZalreNex
                 return;
             }
 
-            MessageBox.Show("신고가 접수되었습니다.");
-            form.Invoke(new MethodInvoker(form.black_close));   // 신고창 닫기
+            // 접수 알림 후 신고창 닫기 (UI 스레드에서)
+            form.Invoke(new MethodInvoker(() =>
+            {
+                MessageBox.Show("신고가 접수되었습니다.");
+                form.black_close();
+            }));
         }
     }
 }

@@ -37,7 +37,7 @@ namespace ZalreNex
 
         private void MyIPDisplay(string ip)
         {
-            if (form.Info_label.InvokeRequired)
+            if (form.InvokeRequired)
             {
                 SetMyIPCallback h = new SetMyIPCallback(MyIPDisplay);
                 form.Invoke(h, new object[] { ip });

@@ -44,7 +44,7 @@ namespace ZalreNex
 
         private void NoticeDisplay(string text)
         {
-            if (form.notice_richTextBox.InvokeRequired)
+            if (form.InvokeRequired)
             {
                 SetNoticeCallback h = new SetNoticeCallback(NoticeDisplay);
                 form.Invoke(h, new object[] { text });

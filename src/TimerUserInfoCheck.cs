@@ -36,8 +36,11 @@ namespace ZalreNex
             // 다른곳에서 로그인 등으로 세션이 끊긴 경우 : 알리고 로그아웃
             timer.Stop();
             config.warning_txt = lines[1];
-            MessageBox.Show(config.warning_txt);
-            form.Invoke(new MethodInvoker(form.LogOUT));
+            form.Invoke(new MethodInvoker(() =>
+            {
+                MessageBox.Show(config.warning_txt);
+                form.LogOUT();
+            }));
         }
     }
 }
