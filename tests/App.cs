@@ -23,20 +23,20 @@ namespace ZalreNex.Tests
     {
         static readonly StringBuilder log = new StringBuilder();
         public static string Log { get { lock (log) return log.ToString(); } }
-        public static string Root = AppDomain.CurrentDomain.BaseDirectory;
         readonly Process server;
 
         public Service()
         {
-            while (!File.Exists(Path.Combine(Root, "stubs/server.py")))
-                Root = Path.GetDirectoryName(Root.TrimEnd('/'));
+            string root = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "stubs/server.py")))
+                root = Path.GetDirectoryName(root.TrimEnd('/'));
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             server = Process.Start(new ProcessStartInfo("python3", "-u stubs/server.py --port " + port)
             {
-                WorkingDirectory = Root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true,
+                WorkingDirectory = root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true,
                 StandardOutputEncoding = Encoding.UTF8, StandardErrorEncoding = Encoding.UTF8
             });
             server.OutputDataReceived += (s, e) => { lock (log) log.AppendLine(e.Data); };
