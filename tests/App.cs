@@ -129,9 +129,16 @@ namespace ZalreNex.Tests
                     login.BeginInvoke(new MethodInvoker(login.Close));
                 ended.WaitOne(10000);
             }
-            WaitFor(() => !Directory.GetDirectories("/proc/self/task").Any(d => File.Exists(d + "/comm") && File.ReadAllText(d + "/comm").Trim() == "ThreadLogOut"), "ThreadLogOut");
+            WaitFor(() => !Directory.GetDirectories("/proc/self/task").Any(d => ThreadName(d) == "ThreadLogOut"), "ThreadLogOut");
             if (paidId != null)
                 Get("stub/set_paid?id=" + paidId);
+        }
+
+        // a thread's name, or "" for one that has ended since its folder was listed
+        static string ThreadName(string task)
+        {
+            try { return File.ReadAllText(task + "/comm").Trim(); }
+            catch (IOException) { return ""; }
         }
 
         bool hasEnded;
