@@ -884,6 +884,7 @@ namespace ZalreNex
                 // on. A value that does not parse as a number makes SetValue throw, and the catch
                 // below shows the message.
                 regWrite.SetValue("ProxyEnable", "00000001", RegistryValueKind.DWord);
+                regWrite.Close();
 
                 // 변경된 인터넷 설정 적용
                 uint INTERNET_OPTION_SETTINGS_CHANGED = 39;
@@ -956,7 +957,9 @@ namespace ZalreNex
             foreach (ListViewItem item in list_items.SelectedItems)
                 builder.AppendLine(item.SubItems[0].Text + ":" + item.SubItems[1].Text);
 
-            Clipboard.SetText(builder.ToString());
+            // With no row selected there is nothing to copy, and SetText would throw on "".
+            if (builder.Length > 0)
+                Clipboard.SetText(builder.ToString());
         }
 
 

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -212,6 +213,16 @@ namespace ZalreNex.Tests
                 App.Press(app.main.free_listView, "OnKeyUp", new KeyEventArgs(Keys.C | Keys.Control));
                 app.Settle();
                 string copied = free[0] + Environment.NewLine + free[2] + Environment.NewLine;
+                Assert.Equal(copied, App.On(app.main, () => Clipboard.GetText()));
+
+                // with no row selected there is nothing to copy: the key leaves the clipboard as it
+                // was and throws nothing (under a real message loop that ends the program)
+                App.On(app.main, () =>
+                {
+                    app.main.free_listView.SelectedItems.Clear();
+                    return typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(app.main.free_listView, new object[] { new KeyEventArgs(Keys.C | Keys.Control) });
+                });
                 Assert.Equal(copied, App.On(app.main, () => Clipboard.GetText()));
 
                 app.Tab(2);
