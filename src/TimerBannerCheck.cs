@@ -16,6 +16,7 @@ namespace ZalreNex
             timer = new System.Timers.Timer();
             timer.Interval = config.timerBannerInteval;
             timer.Elapsed += new ElapsedEventHandler(BannerCheck);
+            timer.SynchronizingObject = form;   // Elapsed on the form's UI thread, which owns the browser
             timer.Start();
         }
 
