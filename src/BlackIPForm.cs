@@ -91,8 +91,7 @@ namespace ZalreNex
             this.BlackWindow_panel.BackColor = Color.Transparent;
             this.BlackWindow_panel.Location = new Point(4, 0);
             this.BlackWindow_panel.Name = "BlackWindow_panel";
-            Size size = new Size(386, 32);
-            this.BlackWindow_panel.Size = size;
+            this.BlackWindow_panel.Size = new Size(386, 32);
             this.BlackWindow_panel.TabIndex = 7;
             this.BlackWindow_panel.MouseDown += new MouseEventHandler(this.BlackWindow_panel_MouseDown);
             this.BlackWindow_panel.MouseMove += new MouseEventHandler(this.BlackWindow_panel_MouseMove);
@@ -103,8 +102,7 @@ namespace ZalreNex
             this.AutoScaleDimensions = new SizeF(7f, 12f);
             this.AutoScaleMode = AutoScaleMode.Font;
             this.BackgroundImage = Properties.Resources.blackip_bg;
-            size = new Size(394, 219);
-            this.ClientSize = size;
+            this.ClientSize = new Size(394, 219);
             this.Controls.Add(this.black_close_btn);
             this.Controls.Add(this.BlackWindow_panel);
             this.Controls.Add(this.blackIPContent_textBox);
@@ -113,7 +111,7 @@ namespace ZalreNex
             this.Icon = (Icon)resources.GetObject("$this.Icon");
             this.Name = "BlackIPForm";
             this.Text = "ZenreTia - Proxy";
-            this.Load += new EventHandler(this.BlockIPForm_Load);
+            this.Load += new EventHandler(this.BlackIPForm_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
         }
@@ -124,7 +122,7 @@ namespace ZalreNex
             functions.setTitleHidden(this);
         }
 
-        private void BlockIPForm_Load(object sender, EventArgs e)
+        private void BlackIPForm_Load(object sender, EventArgs e)
         {
             // The field stays empty when the connected address equals config.remote_ip.
             if (config.connected_ip.Equals(config.remote_ip))
@@ -149,7 +147,7 @@ namespace ZalreNex
                 this.Location = new Point(this.Left - (this.mousePoint.X - e.X), this.Top - (this.mousePoint.Y - e.Y));
             }
         }
-        private void MainForm_FormClosed(object sender, FormClosedEventArgs e)
+        private void BlackIPForm_FormClosed(object sender, FormClosedEventArgs e)
         {
             return;
         }
@@ -180,7 +178,7 @@ namespace ZalreNex
         private void blackIPsend()
         {
             string[] strArray = this.blackIP_textBox.Text.Split(':');
-            if (functions.isIPAddr(strArray[0]).Equals(false))
+            if (functions.isIPAddr(strArray[0]) == false)
             {
                 MessageBox.Show("신고할 아이피를 정확히 적어주세요...");
             }
