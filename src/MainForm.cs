@@ -558,16 +558,16 @@ namespace ZalreNex
         {
             // This follows the same tab rule as randomFnt: tab 1 saves the free list, and any
             // other tab saves the paid list.
-            ListView listitem = (flag_tabIndex == 1 ? this.free_listView : this.proxy_listView);
+            ListView now_listView = (flag_tabIndex == 1 ? this.free_listView : this.proxy_listView);
             SaveFileDialog save = new SaveFileDialog();         // 다이얼로그 생성
             StringBuilder sb = new StringBuilder();
-            string text1 = "ZenreTia(" + (flag_tabIndex == 1 ? "무료" : "유료") + "프록시)";
-            save.FileName = text1;                              // defaultName
-            save.Title = text1 + " - IP리스트 저장하기";        // 제목
-            for (int i = 0; i < listitem.Items.Count; i++)      // IP:port
+            string list_name = "ZenreTia(" + (flag_tabIndex == 1 ? "무료" : "유료") + "프록시)";
+            save.FileName = list_name;                          // defaultName
+            save.Title = list_name + " - IP리스트 저장하기";    // 제목
+            for (int i = 0; i < now_listView.Items.Count; i++)  // IP:port
             {
-                sb.Append(listitem.Items[i].SubItems[0].Text + ':' + listitem.Items[i].SubItems[1].Text);
-                if (i < listitem.Items.Count - 1)
+                sb.Append(now_listView.Items[i].SubItems[0].Text + ':' + now_listView.Items[i].SubItems[1].Text);
+                if (i < now_listView.Items.Count - 1)
                     sb.Append("\r\n");
             }
             save.DefaultExt = "txt";                            // 확장자
@@ -738,7 +738,7 @@ namespace ZalreNex
                 // 검색 결과가 없을 경우.
                 if (count == item_count)
                 {
-                    if (flag_search == (true))
+                    if (flag_search == true)
                     {
                         // This is reached once every row has been compared without a match, or at
                         // once for an empty list. In both cases it happens before Items[count]
