@@ -91,12 +91,6 @@ namespace ZalreNex
         }
 
         /// <summary>
-        /// 인터넷 설정 변경 알림
-        /// </summary>
-        [System.Runtime.InteropServices.DllImport("wininet.dll", EntryPoint = "InternetSetOptionA", SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Ansi)]
-        private static extern bool InternetSetOption(IntPtr hInternet, uint dwOption, IntPtr pBuffer, int dwReserved);
-
-        /// <summary>
         /// 프록시 연결 해제 : 초기 인터넷 환경으로
         /// </summary>
         public static void resetFnt()
@@ -107,8 +101,8 @@ namespace ZalreNex
             // 변경된 인터넷 설정 적용
             uint INTERNET_OPTION_SETTINGS_CHANGED = 39;
             uint INTERNET_OPTION_REFRESH = 37;
-            InternetSetOption(System.IntPtr.Zero, INTERNET_OPTION_SETTINGS_CHANGED, System.IntPtr.Zero, 0);
-            InternetSetOption(System.IntPtr.Zero, INTERNET_OPTION_REFRESH, System.IntPtr.Zero, 0);
+            MainForm.InternetSetOption(System.IntPtr.Zero, INTERNET_OPTION_SETTINGS_CHANGED, System.IntPtr.Zero, 0);
+            MainForm.InternetSetOption(System.IntPtr.Zero, INTERNET_OPTION_REFRESH, System.IntPtr.Zero, 0);
         }
 
         private void login_btn_Click(object sender, EventArgs e)

@@ -129,7 +129,7 @@ namespace ZalreNex
         /// <param name="hInternet"></param>
         /// <returns></returns>
         [System.Runtime.InteropServices.DllImport("wininet.dll", EntryPoint = "InternetSetOptionA", SetLastError = true, CharSet = System.Runtime.InteropServices.CharSet.Ansi)]
-        private static extern bool InternetSetOption(IntPtr hInternet, uint dwOption, IntPtr pBuffer, int dwReserved);
+        internal static extern bool InternetSetOption(IntPtr hInternet, uint dwOption, IntPtr pBuffer, int dwReserved);
 
 
 
