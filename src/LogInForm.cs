@@ -97,6 +97,7 @@ namespace ZalreNex
         {
             RegistryKey regWrite = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Internet Settings");
             regWrite.SetValue("ProxyEnable", 0, RegistryValueKind.DWord);
+            regWrite.Close();
 
             // 변경된 인터넷 설정 적용
             uint INTERNET_OPTION_SETTINGS_CHANGED = 39;
